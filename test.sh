@@ -5,7 +5,10 @@ set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 bash scripts/setup.sh
+export DSCS_PORT=${DSCS_PORT:-8085} DSCS_DATA=${DSCS_DATA:-/tmp/mitara-dscs-data}
 bash scripts/mariadb.sh start
-trap 'bash scripts/mariadb.sh stop' EXIT
+trap 'bash stubs/dscs-server/run.sh stop; bash scripts/mariadb.sh stop' EXIT
 dotnet build Mitara.sln
+rm -rf "$DSCS_DATA"
+bash stubs/dscs-server/run.sh start
 dotnet test Mitara.sln --no-build

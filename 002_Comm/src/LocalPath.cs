@@ -16,22 +16,22 @@ namespace Comm
         /// <summary>
         /// 数据目录
         /// </summary>
-        public static string DataPath = RootPath + @"Data\";
+        public static string DataPath = RootPath + "Data" + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// 日志目录
         /// </summary>
-        public static string LogPath = RootPath + @"Log\";
+        public static string LogPath = RootPath + "Log" + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// 历史数据目录
         /// </summary>
-        public static string HistoryPath = RootPath + @"History\";
+        public static string HistoryPath = RootPath + "History" + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// 设置路径
         /// </summary>
-        public static string SettingPath = RootPath + @"Setting\";
+        public static string SettingPath = RootPath + "Setting" + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// 当前执行文件路径

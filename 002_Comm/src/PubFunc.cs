@@ -8,7 +8,7 @@ using log4net;
 using ICSharpCode.SharpZipLib.Zip;
 namespace Comm
 {
-    public class PubFunc
+    public static class PubFunc
     {
         public static bool CompareVersion(string strOldVersion, string strNewVersion)
         {
@@ -124,7 +124,7 @@ namespace Comm
         /// <param name="dt">指定时间</param>
         /// <param name="weekday">周几</param>
         /// <param name="Number">距离当前的周数偏差 0代表本周，1代表下周，-1代表上周，2代表下下周，-2代表上上周</param>
-        public static DateTime GetWeekUpOfDate(DateTime dt, DayOfWeek weekday, int Number)
+        public static DateTime GetWeekUpOfDate(this DateTime dt, DayOfWeek weekday, int Number)
         {
             //当前时间为周几，周一作为一周的开始,周天做为周的最后一天
             int inow = (int)(dt.DayOfWeek == DayOfWeek.Sunday ? DayOfWeek.Saturday + 1 : dt.DayOfWeek);
@@ -141,7 +141,7 @@ namespace Comm
         /// <param name="dt">指定时间</param>
         /// <param name="day">每月的几号[1,31]</param>
         /// <param name="Number">距离当前的月数偏差 0代表本月，1代表下月，-1代表上月，2代表下下月，-2代表上上月</param>
-        public static DateTime GetMonthUpOfDate(DateTime dt, int day, int Number)
+        public static DateTime GetMonthUpOfDate(this DateTime dt, int day, int Number)
         {
             dt = dt.AddMonths(Number);
             if (day == 31)
