@@ -9,6 +9,7 @@ export DSCS_PORT=${DSCS_PORT:-8085} DSCS_DATA=${DSCS_DATA:-/tmp/mitara-dscs-data
 bash scripts/mariadb.sh start
 trap 'bash stubs/dscs-server/run.sh stop; bash scripts/mariadb.sh stop' EXIT
 dotnet build Mitara.sln
+bash stubs/dscs-server/run.sh stop
 rm -rf "$DSCS_DATA"
 bash stubs/dscs-server/run.sh start
 dotnet test Mitara.sln --no-build

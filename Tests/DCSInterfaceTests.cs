@@ -32,7 +32,9 @@ namespace Mitara.Tests
 
             using (ZipFile zf = new ZipFile(dat) { Password = "pw" })
             {
-                DataFileInfo back = Serializer.DeXmlSerialize<DataFileInfo>(Read(zf, ZipWriter.InfoEntryName));
+                string xml = Read(zf, ZipWriter.InfoEntryName);
+                Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-8\"?>", xml);
+                DataFileInfo back = Serializer.DeXmlSerialize<DataFileInfo>(xml);
                 Assert.Equal("C1", back.ClientID);
                 Assert.Equal(2, back.RecCount);
                 Assert.Equal(new[] { "A", "B" }, back.Fields.ConvertAll(f => f.FieldName).ToArray());

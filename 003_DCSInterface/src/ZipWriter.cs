@@ -1,7 +1,8 @@
 using System;
 using System.IO;
 using System.Text;
-using DCS.Common;
+using System.Xml;
+using System.Xml.Serialization;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace DCS.Interface
@@ -24,9 +25,9 @@ namespace DCS.Interface
             _zip.SetLevel(6);
             if (!string.IsNullOrEmpty(password))
                 _zip.Password = password;
-            byte[] xml = Encoding.UTF8.GetBytes(Serializer.XmlSerialize(info));
             _zip.PutNextEntry(new ZipEntry(InfoEntryName) { DateTime = DateTime.Now });
-            _zip.Write(xml, 0, xml.Length);
+            using (XmlWriter writer = XmlWriter.Create(_zip, new XmlWriterSettings { Encoding = new UTF8Encoding(false), Indent = true, CloseOutput = false }))
+                new XmlSerializer(typeof(DataFileInfo)).Serialize(writer, info);
             _zip.CloseEntry();
         }
 

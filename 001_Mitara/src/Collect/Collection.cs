@@ -141,7 +141,7 @@ namespace Mitara.Collect
                 dfi.SQLContent = dlog.SQLContent;
                 IDataReader reader = null;
                 db.IsSql = true;
-                db.RunProc(strSql, ref reader);
+                db.RunProc(strSql, out reader);
                 TxtLogBuffer.BufferObj.Write("采集sql执行成功:", strSql);
                 if (reader != null)
                 {

@@ -2,9 +2,7 @@ using System;
 using System.Web.Services.Protocols;
 using System.Collections.Generic;
 using Comm;
-using Collection;
 using Comm.Tables;
-using Mitara.Collect.DownAndUpload;
 using Comm.DataDeal;
 
 namespace Mitara.Collect

@@ -1,11 +1,9 @@
 using Comm;
 using System;
 using System.IO;
-using Collection;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using DCS.IDCS;
 using Thread = System.Threading.Thread;
 
 namespace Mitara.Collect
