@@ -12,4 +12,10 @@ dotnet build Mitara.sln
 bash stubs/dscs-server/run.sh stop
 rm -rf "$DSCS_DATA"
 bash stubs/dscs-server/run.sh start
+if [ -z "$DISPLAY" ]; then
+  Xvfb :97 -screen 0 1024x768x24 >/dev/null 2>&1 &
+  xvfb=$!
+  trap 'kill $xvfb; bash stubs/dscs-server/run.sh stop; bash scripts/mariadb.sh stop' EXIT
+  export DISPLAY=:97
+fi
 dotnet test Mitara.sln --no-build

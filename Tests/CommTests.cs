@@ -13,18 +13,10 @@ namespace Mitara.Tests
 {
     public class CommTests
     {
-        private static Company SyncedUnit()
-        {
-            TestEnv.ResetClient();
-            Company c = new Company(TestEnv.UnitGuid);
-            Assert.True(c.CheckIsOnLine(true));
-            return c;
-        }
-
         [Fact]
         public void SyncWritesServerTablesAndWrongPasswordGetsNone()
         {
-            SyncedUnit();
+            TestEnv.SyncedUnit();
             Assert.True(File.Exists(LocalPath.GetSettingPath(TestEnv.UnitGuid, "SDCDQSFN")));
             Assert.True(File.Exists(LocalPath.GetSettingPath(TestEnv.UnitGuid, "SDCDCJDX")));
 
@@ -37,7 +29,7 @@ namespace Mitara.Tests
         [Fact]
         public void SchemeFiltersAndDataSource()
         {
-            Company c = SyncedUnit();
+            Company c = TestEnv.SyncedUnit();
             c.getCollectScheme(true);
             Assert.Single(c.CollectScheme);
             Assert.Equal("select", c.CollectScheme[0].CJDXLIST[0].SDCDCJDX_QCLNR.Substring(0, 6));

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Comm;
+using Comm.Tables;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -37,6 +39,21 @@ namespace Mitara.Tests
             Directory.CreateDirectory(LocalPath.SettingPath);
             foreach (string file in Directory.GetFiles(Path.Combine(Repo, "samples", "client", "Setting")))
                 File.Copy(file, LocalPath.SettingPath + Path.GetFileName(file));
+        }
+
+        /// <summary>A fresh program folder whose unit has downloaded its settings from the server.</summary>
+        public static Company SyncedUnit()
+        {
+            ResetClient();
+            Company c = new Company(UnitGuid);
+            Assert.True(c.CheckIsOnLine(true));
+            return c;
+        }
+
+        /// <summary>One run of a worker's task, as its thread would make it.</summary>
+        public static void RunOnce(ThreadTaskBase task)
+        {
+            typeof(ThreadTaskBase).GetMethod("TaskWorkFunc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, null);
         }
     }
 }
