@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using Comm;
 using Comm.Tables;
@@ -179,6 +180,8 @@ namespace Mitara
         private void btnUpdate_Click(object sender, EventArgs e)
         {
             new frmUpdate(this, _company).ShowDialog(this);
+            if (_stopped)
+                this.Close();
         }
         #endregion
 
@@ -189,10 +192,16 @@ namespace Mitara
         public void UserQuickClose()
         {
             StopWorkers();
-            if (this.InvokeRequired)
-                this.BeginInvoke(new Action(this.Close));
-            else
-                this.Close();
+            this.BeginInvoke(new Action(() =>
+            {
+                // 先关闭其他窗口；有模式对话框时，由打开它的地方在其关闭后关闭主窗口
+                Form[] others = Application.OpenForms.Cast<Form>().Where(f => f != this).ToArray();
+                bool modal = others.Any(f => f.Modal);
+                foreach (Form f in others)
+                    f.Close();
+                if (!modal)
+                    this.Close();
+            }));
         }
 
         private void StopWorkers()

@@ -201,7 +201,15 @@ namespace Mitara.Collect
         {
             // Matches by window title alone, so any top-level window with that caption would
             // receive the close.
-            IntPtr ptr = FindWindow(null, "升级提示");
+            IntPtr ptr;
+            try { ptr = FindWindow(null, "升级提示"); }
+            catch (EntryPointNotFoundException)
+            {
+                // Mono没有user32：提示框是本程序的窗体，按标题关闭
+                foreach (Form f in Application.OpenForms)
+                    if (f.Text == "升级提示") { f.Close(); break; }
+                return;
+            }
             if (ptr != IntPtr.Zero)
             {
                 PostMessage(ptr, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
