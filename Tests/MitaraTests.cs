@@ -144,6 +144,28 @@ namespace Mitara.Tests
         }
 
         [Fact]
+        public void ServerSyncReportsVersionAndCollectTimes()
+        {
+            TestEnv.SyncedUnit();
+            CollectionDownAndUploadInfo.ThreadObj.VersionInfo = "9.8.7.6";
+            TestEnv.RunOnce(CollectionDownAndUploadInfo.ThreadObj);
+            string reports = File.ReadAllText(Path.Combine(TestEnv.ServerData, "reports.txt"));
+            Assert.Contains("DEMO01\tClientVersion\t9.8.7.6", reports);
+            Assert.Contains("DEMO01\tCollectTime\tJX001\t示例经销商\t08:00", reports);
+        }
+
+        [Fact]
+        public void UpdaterIsBroughtUpToDateFromServer()
+        {
+            string local = Path.Combine(Application.StartupPath, "ProjectUpdate.exe");
+            File.WriteAllText(local, "old updater");
+            new UpdateHelp().updateProjectForm("ProjectUpdate.exe", PubFunc.DealUrl(TestEnv.ServerUrl));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(TestEnv.Repo, "stubs", "dscs-server", "site", "Update", "ProjectUpdate.exe")), File.ReadAllBytes(local));
+            using (frmUpdate form = new frmUpdate(null, null))
+                Assert.NotNull(form.Icon);
+        }
+
+        [Fact]
         public void MaintenancePurgesOnlyOlderThanKeptDays()
         {
             TestEnv.ResetClient();
