@@ -74,6 +74,16 @@ namespace Mitara.Tests
         }
 
         [Fact]
+        public void StartWithSystemEntryIsWrittenAndRemoved()
+        {
+            Assert.True(Mconfig.SetAutoRun("RaltafenGSSDCDTEST", "/opt/Mitara.exe"));
+            Assert.Equal("true", Mconfig.setAotuStateBar("TEST"));
+            Assert.True(Mconfig.DeleteAutoRun("RaltafenGSSDCDTEST"));
+            Assert.Equal("", Mconfig.setAotuStateBar("TEST"));
+            Assert.False(Mconfig.DeleteAutoRun("RaltafenGSSDCDTEST"));
+        }
+
+        [Fact]
         public void LogBuffersFlushOnStopAndReadBack()
         {
             TestEnv.ResetClient();
