@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Data;
 using PeldeZo.NETDB;
 using Xunit;
@@ -47,6 +48,45 @@ namespace Mitara.Tests
                 DataSet ds;
                 db.RunProc("select count(*) from xsmx where djbh = 'XSTRANS'", out ds);
                 Assert.Equal(0L, System.Convert.ToInt64(ds.Tables[0].Rows[0][0]));
+            }
+        }
+    
+
+        [Fact]
+        public void DataSetsWrittenToTableAndProcedureReadsThem()
+        {
+            using (Database db = Open())
+            {
+                db.RunSql("drop table if exists t_dataset");
+                db.RunSql("create table t_dataset (id varchar(10) primary key, name varchar(20), F_BZ varchar(10))");
+                db.RunSql("drop procedure if exists p_dataset_count");
+                db.RunSql("create procedure p_dataset_count() select count(*) from t_dataset");
+
+                DataTable rows = new DataTable();
+                rows.Columns.Add("id");
+                rows.Columns.Add("name");
+                rows.Rows.Add("1", "one");
+                rows.Rows.Add("2", "");
+                DataSet ds = new DataSet();
+                ds.Tables.Add(rows);
+                db.IsSql = true;
+                db.DataSetToTable(ds, "t_dataset", "id,name");
+
+                DataTable more = rows.Clone();
+                more.Rows.Add("3", "three");
+                DataSet ds2 = new DataSet();
+                ds2.Tables.Add(more);
+                // UpdateByDataSet adds the status column F_BZ to the rows it writes
+                db.UpdateByDataSet(ds2, "t_dataset", "id,name,F_BZ", new ArrayList { 0, 1 });
+
+                DataSet count;
+                db.IsSql = false;
+                db.RunProc("p_dataset_count", out count);
+                Assert.Equal(3L, System.Convert.ToInt64(count.Tables[0].Rows[0][0]));
+                db.IsSql = true;
+                DataSet names;
+                db.RunProc("select name from t_dataset order by id", out names);
+                Assert.Equal(new object[] { "one", "", "three" }, new[] { names.Tables[0].Rows[0][0], names.Tables[0].Rows[1][0], names.Tables[0].Rows[2][0] });
             }
         }
     }
