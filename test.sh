@@ -7,7 +7,7 @@ export MONO_IOMAP=all
 bash scripts/setup.sh
 export DSCS_PORT=${DSCS_PORT:-8085} DSCS_DATA=${DSCS_DATA:-/tmp/mitara-dscs-data}
 bash scripts/mariadb.sh start
-trap 'bash stubs/dscs-server/run.sh stop; bash scripts/mariadb.sh stop' EXIT
+trap 'bash stubs/dscs-server/run.sh stop; rm -rf "$DSCS_DATA"; bash scripts/mariadb.sh stop' EXIT
 dotnet build Mitara.sln
 bash stubs/dscs-server/run.sh stop
 rm -rf "$DSCS_DATA"
@@ -15,7 +15,7 @@ bash stubs/dscs-server/run.sh start
 if [ -z "$DISPLAY" ]; then
   Xvfb :97 -screen 0 1024x768x24 >/dev/null 2>&1 &
   xvfb=$!
-  trap 'kill $xvfb; bash stubs/dscs-server/run.sh stop; bash scripts/mariadb.sh stop' EXIT
+  trap 'kill $xvfb; bash stubs/dscs-server/run.sh stop; rm -rf "$DSCS_DATA"; bash scripts/mariadb.sh stop' EXIT
   export DISPLAY=:97
 fi
 dotnet test Mitara.sln --no-build

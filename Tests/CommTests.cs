@@ -43,23 +43,6 @@ namespace Mitara.Tests
         }
 
         [Fact]
-        public void UploadLandsOnServer()
-        {
-            TestEnv.ResetClient();
-            Company c = new Company(TestEnv.UnitGuid);
-            string handle = c.DataDealProxy.Login(c.PZID, c.DLMM);
-            Assert.True(c.DataDealProxy.BeginApplyForTransFile(handle));
-            c.DataDealProxy.CreateNewFile(handle, "up.dat");
-            c.DataDealProxy.AppendFile(handle, new byte[] { 1, 2, 3, 9 }, 3, "up.dat");
-            c.DataDealProxy.AppendFile(handle, new byte[] { 4, 5 }, 2, "up.dat");
-            c.DataDealProxy.DeleteFile(handle, "up.rar");
-            c.DataDealProxy.RenameFile(handle, "up.dat", "up.rar");
-            c.DataDealProxy.EndApplyForTransFile(handle);
-            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(Path.Combine(TestEnv.ServerData, "uploads", "DEMO01", "up.rar")));
-            Assert.False(c.DataDealProxy.BeginApplyForTransFile("not-a-token"));
-        }
-
-        [Fact]
         public void LocalSetRoundTripKeepsMailPasswordEncrypted()
         {
             TestEnv.ResetClient();

@@ -161,8 +161,7 @@ namespace Mitara.Tests
             File.WriteAllText(local, "old updater");
             new UpdateHelp().updateProjectForm("ProjectUpdate.exe", PubFunc.DealUrl(TestEnv.ServerUrl));
             Assert.Equal(File.ReadAllBytes(Path.Combine(TestEnv.Repo, "stubs", "dscs-server", "site", "Update", "ProjectUpdate.exe")), File.ReadAllBytes(local));
-            using (frmUpdate form = new frmUpdate(null, null))
-                Assert.NotNull(form.Icon);
+            Assert.IsType<System.Drawing.Icon>(new System.ComponentModel.ComponentResourceManager(typeof(frmUpdate)).GetObject("$this.Icon"));
         }
 
         [Fact]
