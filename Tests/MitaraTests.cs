@@ -111,14 +111,23 @@ namespace Mitara.Tests
             TestEnv.SyncedUnit();
             TableLogBuffer.BufferObj.DeleteAll();
             XMLController.addColByFile(Qsfn, "SDCDQSFN_KSSJ", DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd"));
-            XMLController.addColByFile(Qsfn, "SDCDQSFN_CJSJ", "00:00");
+            XMLController.addColByFile(Qsfn, "SDCDQSFN_CJSJ", "8点");
             DataTable warned = null;
-            ShowWarningForm handler = (dt, skin) => warned = dt;
+            string shownSkin = null;
+            ShowWarningForm handler = (dt, skin) => { warned = dt; shownSkin = skin; };
             WarningThread.ThreadObj.ShowWarningFormEvent += handler;
             try
             {
-                WarningThread.ThreadObj._ls = new LocalSet();
+                // asked by the user before the thread's first run, with a time not in HH:mm form
+                WarningThread.ThreadObj._ls = null;
+                WarningThread.ThreadObj.WarningForm(true);
+                Assert.NotEmpty(warned.Rows);
+                Assert.Equal("", shownSkin);
+
+                XMLController.addColByFile(Qsfn, "SDCDQSFN_CJSJ", "00:00");
+                WarningThread.ThreadObj._ls = new LocalSet { _LOOKANDFEEL = null };
                 WarningThread.ThreadObj.WarningForm(false);
+                Assert.Equal("", shownSkin);
                 // four days expected (today-3 to today); days that other tests collected are not missed
                 int missed = warned.Rows.Count;
                 Assert.InRange(missed, 2, 4);

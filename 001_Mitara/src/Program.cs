@@ -28,7 +28,10 @@ namespace Mitara
                 {
                     // Only processes started from this same executable path count, so a copy of
                     // the program run from another folder does not block this one.
-                    string modelName = pRunning[i].MainModule.FileName;
+                    // A process of another user or bitness may refuse its module; it is not counted.
+                    string modelName;
+                    try { modelName = pRunning[i].MainModule.FileName; }
+                    catch (Exception) { continue; }
                     if (modelName == CurrentExeFullName)
                     { n++; }
                 }

@@ -155,8 +155,12 @@ namespace Mitara
                 catch (Exception ex)
                 {
                     TxtLogBuffer.BufferObj.Write("", ex.ToString());
-                    progressForm.Close();
-                    int num = (int)MessageBox.Show("更新时出错，详情请查看日志。");
+                    // 窗体只在界面线程中关闭、提示
+                    this.mfParent.Invoke(new Action(() =>
+                    {
+                        progressForm.Close();
+                        int num = (int)MessageBox.Show("更新时出错，详情请查看日志。");
+                    }));
                 }
             }
             finally

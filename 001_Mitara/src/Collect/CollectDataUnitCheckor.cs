@@ -138,7 +138,10 @@ namespace Mitara.Collect
                         {
                             DLog log = i.ToDLog();
                             log.DCDate = currentDate.ToString("yyyyMMdd");
-                            log.DCDatetime = DateTime.Parse(currentDate.ToString("yyyy-MM-dd") + " " + sdcd.SDCDQSFN_CJSJ + ":00").ToString("yyyy年MM月dd日 HH:mm:ss");
+                            // An unparsable scheduled time keeps the day itself, as above.
+                            DateTime dcTime;
+                            if (!DateTime.TryParse(currentDate.ToString("yyyy-MM-dd") + " " + sdcd.SDCDQSFN_CJSJ + ":00", out dcTime)) dcTime = currentDate;
+                            log.DCDatetime = dcTime.ToString("yyyy年MM月dd日 HH:mm:ss");
                             // WarningFlag "0" = not collected, "1" = collected, "2" = dismissed by
                             // the user; NeedWarning "1" means the row is an expected collection.
                             log.WarningFlag = "0";

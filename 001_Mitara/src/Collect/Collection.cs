@@ -130,7 +130,7 @@ namespace Mitara.Collect
                 int flagin = 0, indexin = 0;
                 for (; (flagin = strSql.IndexOf('@', indexin)) > 0; indexin = flagin + 1)
                 {
-                    string str = strSql.Substring(flagin, 6);
+                    string str = strSql.Substring(flagin, Math.Min(6, strSql.Length - flagin));
                     if (str.ToLower() == "@sdate")
                         strSql = strSql.Substring(0, flagin) + "'" + ci.QSRQ + "'" + strSql.Substring(flagin + 6);
                     else if (str.ToLower() == "@edate")

@@ -83,32 +83,38 @@ namespace Mitara.Collect
                             continue;
                         }
 
-                        //建立文件
-                        c.DataDealProxy.CreateNewFile(fsHandle, datfn);
-                        //上传文件
-                        FileStream fs = new FileStream(filefullpath, FileMode.Open, FileAccess.Read);
                         try
                         {
-                            byte[] bdata = new byte[24576];
-                            int size = 0;
-                            //创建加密对象
-                            AES aes = new AES(c.CompanyGuid);//guid为密钥
-                            while ((size = fs.Read(bdata, 0, bdata.Length)) > 0)
+                            //建立文件
+                            c.DataDealProxy.CreateNewFile(fsHandle, datfn);
+                            //上传文件
+                            FileStream fs = new FileStream(filefullpath, FileMode.Open, FileAccess.Read);
+                            try
                             {
-                                byte[] encryptedData = aes.AESEncrypt(bdata, 0, size);
-                                c.DataDealProxy.AppendFile(fsHandle, bdata, size, datfn);
-                                System.Threading.Thread.Sleep(1000);
+                                byte[] bdata = new byte[24576];
+                                int size = 0;
+                                //创建加密对象
+                                AES aes = new AES(c.CompanyGuid);//guid为密钥
+                                while ((size = fs.Read(bdata, 0, bdata.Length)) > 0)
+                                {
+                                    byte[] encryptedData = aes.AESEncrypt(bdata, 0, size);
+                                    c.DataDealProxy.AppendFile(fsHandle, encryptedData, encryptedData.Length, datfn);
+                                    System.Threading.Thread.Sleep(1000);
+                                }
                             }
+                            finally
+                            {
+                                fs.Close();
+                            }
+                            //重命名文件
+                            c.DataDealProxy.DeleteFile(fsHandle, rarfn);
+                            c.DataDealProxy.RenameFile(fsHandle, datfn, rarfn);
                         }
                         finally
                         {
-                            fs.Close();
+                            //释放交换通道
+                            c.DataDealProxy.EndApplyForTransFile(fsHandle);
                         }
-                        //重命名文件
-                        c.DataDealProxy.DeleteFile(fsHandle, rarfn);
-                        c.DataDealProxy.RenameFile(fsHandle, datfn, rarfn);
-                        //释放交换通道
-                        c.DataDealProxy.EndApplyForTransFile(fsHandle);
                         dlog.SendErrMsg = "上传成功！";
                         TxtLogBuffer.BufferObj.Write(filefullpath, "上传成功！");
                         System.Threading.Thread.Sleep(1000);

@@ -90,7 +90,7 @@ namespace Mitara.Collect
                     lookandfeel = this._ls._LOOKANDFEEL;
                 }
                 //2.发送邮件
-                if (_ls._ISWARNINGMAIL == "true" && !bolFlag)
+                if (_ls != null && _ls._ISWARNINGMAIL == "true" && !bolFlag)
                 {
                     // Mail goes out only when all four recipient and sender settings are present.
                     if (
@@ -101,11 +101,11 @@ namespace Mitara.Collect
                          ) Other.sendMail(_ls, dtData);
                 }
                 //3.显示提示窗口
-                if (_ls._ISWARNING == "true" | bolFlag)//判断是否自动弹出窗体，或者是否手动调用方法则直接弹出
+                if ((_ls != null && _ls._ISWARNING == "true") | bolFlag)//判断是否自动弹出窗体，或者是否手动调用方法则直接弹出
                 {
                     if (ShowWarningFormEvent != null)
                     {
-                        this.ShowWarningFormEvent(dtData, _ls._LOOKANDFEEL);
+                        this.ShowWarningFormEvent(dtData, lookandfeel);
                     }
                 }
             }

@@ -157,7 +157,7 @@ namespace Mitara.Modules
                 String exeFileName = Comm.LocalPath.CurrentExeFileName;
                 // Reloaded here so the start-up entry name matches the unit the panel is bound to
                 // now.
-                getWTGSBH();
+                if (this.company != null) getWTGSBH();
                 if (this.chkAutoRun.Checked)
                 {
                     // The start-up entry name is the fixed prefix plus wtgs_BH, so each entrusting

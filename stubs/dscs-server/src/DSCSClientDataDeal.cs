@@ -1,6 +1,7 @@
 // Stand-in for the collection server's web service (not the real server): one web method per
 // call the client makes, doing the work from files in its data folder:
-//   accounts.xml            table Account: PZID, DLMM (password), WTGS (unit name)
+//   accounts.xml            table Account: PZID, DLMM (password), WTGS (unit name), GUID (the unit's
+//                           key: each chunk the client appends is AES-encrypted with it)
 //   update.xml              <version> of the client the server offers, served as is
 //   units/<PZID>/<T>.xml    the unit's settings tables, one table a file, named after the file
 //   tasks.xml               table Task: PZID, SDCDDWZTXXPZ_CJFABH, _RWLX, _LJSCSJ, STATUS (1 pending)
@@ -10,6 +11,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Web.Services;
 using System.Xml;
 
@@ -151,8 +154,9 @@ namespace DscsServer
         [WebMethod]
         public void AppendFile(string handle, byte[] data, int size, string fileName)
         {
+            byte[] plain = Decrypt(data, size, UnitGuid(handle));
             using (FileStream fs = new FileStream(UploadPath(handle, fileName), FileMode.Append))
-                fs.Write(data, 0, size);
+                fs.Write(plain, 0, plain.Length);
         }
 
         [WebMethod]
@@ -185,6 +189,27 @@ namespace DscsServer
                 throw new UnauthorizedAccessException("token");
             lock (_lock)
                 File.AppendAllText(Path.Combine(DataDir, "reports.txt"), DateTime.Now.ToString("s") + "\t" + pzid + "\t" + line + "\n");
+        }
+
+        private static string UnitGuid(string handle)
+        {
+            string pzid;
+            lock (_lock) _tokens.TryGetValue(handle, out pzid);
+            foreach (DataRow dr in ReadTable("accounts.xml").Rows)
+                if (dr["PZID"].ToString() == pzid)
+                    return dr["GUID"].ToString();
+            throw new UnauthorizedAccessException("no transfer session");
+        }
+
+        /// <summary>AES-CBC with PKCS7; key: the text in UTF-8, padded with zeros to 32 bytes; IV: its first 16 bytes.</summary>
+        private static byte[] Decrypt(byte[] data, int size, string key)
+        {
+            byte[] k = new byte[32], iv = new byte[16], text = Encoding.UTF8.GetBytes(key);
+            Array.Copy(text, k, Math.Min(text.Length, k.Length));
+            Array.Copy(k, iv, iv.Length);
+            using (Aes aes = Aes.Create())
+            using (ICryptoTransform t = aes.CreateDecryptor(k, iv))
+                return t.TransformFinalBlock(data, 0, size);
         }
 
         private static string UploadDir(string handle)
