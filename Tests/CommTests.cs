@@ -46,13 +46,20 @@ namespace Mitara.Tests
         public void LocalSetRoundTripKeepsMailPasswordEncrypted()
         {
             TestEnv.ResetClient();
+            // a settings file of an older version, without ISAUTORUN
+            MSet.createLocalSet();
+            string path = LocalPath.GetPath("Setting", "", "LocalSet");
+            System.Data.DataSet old = XMLController.XmlToDataTableByFile(path);
+            old.Tables[0].Columns.Remove("ISAUTORUN");
+            XMLController.DataTable2XML(path, old.Tables[0]);
             MSet.saveLocalSet(new Dictionary<string, string> {
-                { "SMAILPASSWORD", Company.LocalAES.AESEncrypt("mail-secret") }, { "WARNINGTIME", "120" }, { "ISAUTOCOLLECT", "false" } });
+                { "SMAILPASSWORD", Company.LocalAES.AESEncrypt("mail-secret") }, { "WARNINGTIME", "120" }, { "ISAUTOCOLLECT", "false" }, { "ISAUTORUN", "false" } });
             Assert.DoesNotContain("mail-secret", File.ReadAllText(LocalPath.GetPath("Setting", "", "LocalSet")));
             LocalSet ls = new LocalSet();
             Assert.Equal("mail-secret", ls._SMAILPASSWORD);
             Assert.Equal("120", ls._WARNINGTIME);
             Assert.Equal("false", ls._ISAUTOCOLLECT);
+            Assert.Equal("false", ls._ISAUTORUN);
             Assert.Equal("Blue", ls._LOOKANDFEEL);
         }
 
@@ -130,6 +137,9 @@ namespace Mitara.Tests
             DateAnalysis da = new DateAnalysis(PubFunc.DealUrl(TestEnv.ServerUrl), "", "");
             Assert.Equal(DateTime.Today.AddDays(-1).ToString("yyyyMMdd"), da.getDate("<DATE>SERVERDAY,-1,D,DAY</DATE>"));
             Assert.Equal("20120625", da.getDate("<DATE>20120627,0,D,WEEKSTARTDATE</DATE>"));
+            // a Sunday ends its week
+            Assert.Equal("20120625", da.getDate("<DATE>20120701,0,D,WEEKSTARTDATE</DATE>"));
+            Assert.Equal("20120701", da.getDate("<DATE>20120701,0,D,WEEKENDDATE</DATE>"));
             Assert.Equal(1, DateController.DateDiff(DateInterval.Day, DateTime.Today, DateTime.Today.AddHours(47)));
             Assert.Equal(1, DateController.DateDiff(DateInterval.Month, DateTime.Today, DateTime.Today.AddDays(59)));
         }

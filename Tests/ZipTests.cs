@@ -22,6 +22,8 @@ namespace Mitara.Tests
         [Fact]
         public void RarRoundTripThroughWinRarStandIn()
         {
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\WinRAR.exe", false);
+            Assert.False(ZIP.Exists());
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\WinRAR.exe"))
                 key.SetValue("", Path.Combine(TestEnv.Repo, "stubs", "winrar", "winrar"));
             Assert.True(ZIP.Exists());
@@ -41,7 +43,8 @@ namespace Mitara.Tests
         {
             Environment.SetEnvironmentVariable("PATH", Path.Combine(TestEnv.Repo, "stubs", "cmd") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             string file = Path.Combine(NewDir(), "made-by-cmd.txt");
-            cmd.Cmd("echo hello > \"" + file + "\"", "Y");
+            // more output than a pipe holds comes first
+            cmd.Cmd("seq 1 100000; echo hello > \"" + file + "\"", "Y");
             for (int i = 0; i < 50 && !File.Exists(file); i++) Thread.Sleep(100);
             Thread.Sleep(200);
             Assert.Equal("hello", File.ReadAllText(file).Trim());
@@ -54,10 +57,14 @@ namespace Mitara.Tests
             File.WriteAllText(Path.Combine(src, "a.gz"), "first");
             File.WriteAllText(Path.Combine(src, "b.gz"), "second");
             File.WriteAllText(Path.Combine(src, "c.txt"), "not zipped");
+            // an archive that cannot be written keeps the sources
+            Assert.False(ZIP.ZipFile(src, "/dev/full", ""));
+            Assert.Equal(3, Directory.GetFiles(src).Length);
 
-            Assert.True(ZIP.ZipFile(src, zip, ""));
+            Assert.True(ZIP.ZipFile(src, zip, "pw"));
             Assert.Equal(new[] { "c.txt" }, Array.ConvertAll(Directory.GetFiles(src), Path.GetFileName));
-            Assert.False(ZIP.unZipFile(zip, dest, "").StartsWith("1;"));
+            Assert.StartsWith("1;", ZIP.unZipFile(zip, dest, "other"));
+            Assert.False(ZIP.unZipFile(zip, dest, "pw").StartsWith("1;"));
             Assert.Equal("first", File.ReadAllText(Path.Combine(dest, "a.gz")));
             Assert.Equal("second", File.ReadAllText(Path.Combine(dest, "b.gz")));
         }
@@ -86,6 +93,8 @@ namespace Mitara.Tests
             Assert.ThrowsAny<Exception>(() => ZIP.UnZipSingleFile(zip, work, Path.Combine(work, "wrong.txt"), "other"));
             ZIP.UnZipSingleFile(zip, work, back, "secret");
             Assert.Equal(text, File.ReadAllText(back));
+            ZIP.UnZipSingleFile(zip, work, "plain.txt", "secret");
+            Assert.Equal(text, File.ReadAllText(Path.Combine(work, "plain.txt")));
         }
 
         [Fact]
@@ -93,6 +102,7 @@ namespace Mitara.Tests
         {
             string work = NewDir(), src = Path.Combine(work, "a.txt"), gz = Path.Combine(work, "a.gz"), back = Path.Combine(work, "b.txt");
             File.WriteAllText(src, "压缩 " + new string('y', 3000));
+            File.WriteAllText(gz, new string('z', 10000));
             ZIP.CompressFile(src, gz, "");
             Assert.True(new FileInfo(gz).Length < new FileInfo(src).Length);
             ZIP.UnCompressStringToFile(gz, back);

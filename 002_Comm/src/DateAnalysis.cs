@@ -127,9 +127,10 @@ namespace Comm
                     // retDT is always yyyyMMdd because type 0 is passed. Slashes make it
                     // parseable, e.g. 20120627 becomes 2012/06/27.
                     dt = Convert.ToDateTime(retDT.Insert(4, "/").Insert(7, "/"));
-                    // DayOfWeek numbers Sunday as 0. For Wednesday 2012-06-27, i=3 and
-                    // WEEKSTARTDATE gives 20120625.
+                    // DayOfWeek numbers Sunday as 0; it is counted as 7 so the week runs Monday to
+                    // Sunday. For Wednesday 2012-06-27, i=3 and WEEKSTARTDATE gives 20120625.
                     i = int.Parse(dt.DayOfWeek.ToString("D"));
+                    if (i == 0) i = 7;
                     int day = dt.Day;
                     //日期型时间区间
                     switch (dateArr[3])

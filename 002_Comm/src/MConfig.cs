@@ -85,7 +85,7 @@ namespace Comm
        }
 
         [DllImport("kernel32.dll", ExactSpelling = true, SetLastError = true)]
-        private static extern int SetProcessWorkingSetSize(IntPtr process, int minimumWorkingSetSize, int maximumWorkingSetSize);
+        private static extern int SetProcessWorkingSetSize(IntPtr process, IntPtr minimumWorkingSetSize, IntPtr maximumWorkingSetSize);
         /// <summary>
         /// 开机自启动
         /// </summary>
@@ -110,11 +110,13 @@ namespace Comm
             try
             {
                 RegistryKey hklm = Registry.LocalMachine;
-                RegistryKey runKey = hklm.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
-                // DeleteValue throws when the value is absent, so a missing entry also returns
-                // false.
-                runKey.DeleteValue(keyName);
-                runKey.Close();
+                using (RegistryKey runKey = hklm.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"))
+                {
+                    // DeleteValue throws when the value is absent, so a missing entry also returns
+                    // false.
+                    runKey.DeleteValue(keyName);
+                    runKey.Close();
+                }
             }
             catch { return false; }
             return true;
@@ -131,7 +133,7 @@ namespace Comm
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 // Passing -1 for both sizes asks Windows to trim the process working set.
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, new IntPtr(-1), new IntPtr(-1));
             }
         }
         /// <summary>
@@ -141,10 +143,14 @@ namespace Comm
         public static string setAotuStateBar(string KeyValue)
         {
             RegistryKey hklm = Registry.LocalMachine;
-            RegistryKey runKey = hklm.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
-            // The entry name is a fixed prefix plus KeyValue. "true" is returned only when that
-            // Run value exists and is non-empty.
-            String s = runKey.GetValue("RaltafenGSSDCD" + KeyValue, "").ToString();
+            String s = "";
+            // Opened for reading only, so no administrator rights are needed.
+            using (RegistryKey runKey = hklm.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"))
+            {
+                // The entry name is a fixed prefix plus KeyValue. "true" is returned only when that
+                // Run value exists and is non-empty.
+                if (runKey != null) s = runKey.GetValue("RaltafenGSSDCD" + KeyValue, "").ToString();
+            }
 
             if (s != "")
             {

@@ -64,8 +64,6 @@ namespace Comm
                 if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     bool blIsModify = false;
-                    // ISAUTORUN is not in this upgrade list, so older files without it keep
-                    // lacking the column.
                     if (!ds.Tables[0].Columns.Contains("ISREFRESH"))
                     {
                         ds.Tables[0].Columns.Add("ISREFRESH");
@@ -79,6 +77,11 @@ namespace Comm
                     if (!ds.Tables[0].Columns.Contains("LOOKANDFEEL"))
                     {
                         ds.Tables[0].Columns.Add("LOOKANDFEEL");
+                        blIsModify = true;
+                    }
+                    if (!ds.Tables[0].Columns.Contains("ISAUTORUN"))
+                    {
+                        ds.Tables[0].Columns.Add("ISAUTORUN");
                         blIsModify = true;
                     }
                     if (!ds.Tables[0].Columns.Contains("HISTORYDATAKEEP"))

@@ -15,15 +15,14 @@ namespace Comm
             bool result = false;
             string[] strOldVersionArr = strOldVersion.Split('.');
             string[] strNewVersionArr = strNewVersion.Split('.');
-            // Only the old version's segments are compared; extra segments in the new version are
-            // ignored, so "1.2" against "1.2.1" returns false. A shorter new version throws
-            // IndexOutOfRangeException.
-            for (int i = 0; i < strOldVersionArr.Length; i++)
+            // A segment missing from the shorter version counts as 0, so "1.2" against "1.2.1"
+            // returns true.
+            for (int i = 0; i < Math.Max(strOldVersionArr.Length, strNewVersionArr.Length); i++)
             {
                 int iOldVersion = 0;
                 try
                 {
-                    // Segments that are not numbers or exceed Int16 range count as 0.
+                    // Segments that are missing, not numbers or exceed Int16 range count as 0.
                     iOldVersion = Convert.ToInt16(strOldVersionArr[i]);
                 }
                 catch
@@ -153,9 +152,8 @@ namespace Comm
                 data = PubFunc.FormatDate(data.ToString("yyyy-MM-dd").Substring(0, 8) + "01");
                 return data.AddDays(-1);
             }
-            // An out-of-range day such as 30 in February fails construction inside FormatDate and
-            // yields DateTime.MinValue.
-            return PubFunc.FormatDate(dt.ToString("yyyy-MM-dd").Substring(0, 8) + day.ToString("00"));
+            // A day past the month's end, such as 30 in February, gives the month's last day.
+            return PubFunc.FormatDate(dt.ToString("yyyy-MM-dd").Substring(0, 8) + Math.Min(day, DateTime.DaysInMonth(dt.Year, dt.Month)).ToString("00"));
         }
         public static string IsNull(string s)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using ICSharpCode.SharpZipLib;
@@ -34,10 +35,13 @@ namespace Comm
             //生成的压缩文件  
             ZipOutputStream s = new ZipOutputStream(File.Create(FileToZip));
             s.SetLevel(9); //设置压缩等级，由低到高0～9
+            if (!String.IsNullOrEmpty(PassWord))
+                s.Password = PassWord;
             
             try
             {
                 string[] Files = Directory.GetFiles(FolderToZip);
+                List<string> zipped = new List<string>();
 
                 foreach (string file in Files)
                 {
@@ -62,13 +66,15 @@ namespace Comm
 
                         s.PutNextEntry(entry);
                         s.Write(buffer, 0, buffer.Length);
-                        //删除掉原来的文件
-                        File.Delete(file);
+                        zipped.Add(file);
                     }
                 }
 
                 s.Finish();
                 s.Close();
+                //压缩文件完整后，删除掉原来的文件
+                foreach (string file in zipped)
+                    File.Delete(file);
             }
             catch (System.Exception ex)
             {
@@ -82,6 +88,9 @@ namespace Comm
                     fs.Close();
                     fs = null;
                 }
+                //出错时也关闭压缩文件；已出错的，关闭时的错误不再另报
+                try { s.Close(); }
+                catch { }
                 if (entry != null)
                 {
                     entry = null;
@@ -133,9 +142,9 @@ namespace Comm
                     string fileName = Path.GetFileName(theEntry.Name);
                     if (directorName != "")
                     {
-                        if (!Directory.Exists(fileDir + "\\" + directorName))
+                        rootDir = fileDir + "\\" + directorName;
+                        if (!Directory.Exists(rootDir))
                         {
-                            rootDir = fileDir + "\\" + directorName;
                             Directory.CreateDirectory(rootDir);
                         }
                     }
@@ -163,24 +172,25 @@ namespace Comm
                         rootDir += "\\";
                         rootDir = rootDir.Replace("\\\\", "\\");                           
 
-                        FileStream streamWriter = File.Create(rootDir + fileName);
-
-                        int size = 2048;
-                        byte[] data = new byte[2048];
-                        while (true)
+                        using (FileStream streamWriter = File.Create(rootDir + fileName))
                         {
-                            size = s.Read(data, 0, data.Length);
-                            if (size > 0)
+                            int size = 2048;
+                            byte[] data = new byte[2048];
+                            while (true)
                             {
-                                streamWriter.Write(data, 0, size);
+                                size = s.Read(data, 0, data.Length);
+                                if (size > 0)
+                                {
+                                    streamWriter.Write(data, 0, size);
+                                }
+                                else
+                                {
+                                    break;
+                                }
                             }
-                            else
-                            {
-                                break;
-                            }
-                        }
 
-                        streamWriter.Close();
+                            streamWriter.Close();
+                        }
                     }
                 }
 
@@ -222,34 +232,36 @@ namespace Comm
                 throw new FileNotFoundException("The specified file " + FileToZip + " could not be found. Zipping aborderd");
             }
 
-            FileStream StreamToZip = new FileStream(FileToZip, FileMode.Open, FileAccess.Read);
-            FileStream ZipFile = File.Create(ZipedFile);
-            ZipOutputStream ZipStream = new ZipOutputStream(ZipFile);
-            if (strPassword.Length > 0)
-                ZipStream.Password = strPassword;
-            ZipEntry ZipEntry = new ZipEntry("ZippedFile");
-            ZipStream.PutNextEntry(ZipEntry);
-            ZipStream.SetLevel(CompressionLevel);
-            byte[] buffer = new byte[20000];
-            int sizeRead = StreamToZip.Read(buffer, 0, buffer.Length);
-            ZipStream.Write(buffer, 0, sizeRead);
-            try
+            using (FileStream StreamToZip = new FileStream(FileToZip, FileMode.Open, FileAccess.Read))
+            using (FileStream ZipFile = File.Create(ZipedFile))
             {
-                while (sizeRead < StreamToZip.Length)
+                ZipOutputStream ZipStream = new ZipOutputStream(ZipFile);
+                if (strPassword.Length > 0)
+                    ZipStream.Password = strPassword;
+                ZipEntry ZipEntry = new ZipEntry("ZippedFile");
+                ZipStream.PutNextEntry(ZipEntry);
+                ZipStream.SetLevel(CompressionLevel);
+                byte[] buffer = new byte[20000];
+                int sizeRead = StreamToZip.Read(buffer, 0, buffer.Length);
+                ZipStream.Write(buffer, 0, sizeRead);
+                try
                 {
-                    int sizeReadAdd;
-                    sizeReadAdd = StreamToZip.Read(buffer, 0, buffer.Length);
-                    ZipStream.Write(buffer, 0, sizeReadAdd);
-                    sizeRead = sizeRead + sizeReadAdd;
+                    while (sizeRead < StreamToZip.Length)
+                    {
+                        int sizeReadAdd;
+                        sizeReadAdd = StreamToZip.Read(buffer, 0, buffer.Length);
+                        ZipStream.Write(buffer, 0, sizeReadAdd);
+                        sizeRead = sizeRead + sizeReadAdd;
+                    }
                 }
+                catch (System.Exception ex)
+                {
+                    throw ex;
+                }
+                ZipStream.Finish();
+                ZipStream.Close();
+                StreamToZip.Close();
             }
-            catch (System.Exception ex)
-            {
-                throw ex;
-            }
-            ZipStream.Finish();
-            ZipStream.Close();
-            StreamToZip.Close();
         }
 
         /// <summary>
@@ -277,23 +289,24 @@ namespace Comm
 
                     if (strUnzipName != string.Empty)
                     {
-                        FileStream streamWriter = File.Create(strUnzipName);
-
-                        int size = 2048;
-                        byte[] data = new byte[2048];
-                        while (true)
+                        using (FileStream streamWriter = File.Create(Path.Combine(fileDir, strUnzipName)))
                         {
-                            size = s.Read(data, 0, data.Length);
-                            if (size > 0)
+                            int size = 2048;
+                            byte[] data = new byte[2048];
+                            while (true)
                             {
-                                streamWriter.Write(data, 0, size);
+                                size = s.Read(data, 0, data.Length);
+                                if (size > 0)
+                                {
+                                    streamWriter.Write(data, 0, size);
+                                }
+                                else
+                                {
+                                    break;
+                                }
                             }
-                            else
-                            {
-                                break;
-                            }
+                            streamWriter.Close();
                         }
-                        streamWriter.Close();
                     }
                 }
             }
@@ -336,7 +349,7 @@ namespace Comm
                     throw new System.ApplicationException();
                 }
                 
-                output = new FileStream(destinationFile, FileMode.OpenOrCreate, FileAccess.Write);
+                output = new FileStream(destinationFile, FileMode.Create, FileAccess.Write);
                 Compress = new GZipStream(output, CompressionMode.Compress, true);
                 Compress.Write(sourceBytes, 0, sourceBytes.Length);
             }
@@ -362,47 +375,47 @@ namespace Comm
         public static void UnCompressStringToFile(string gzfileName, string ungzfileName)
         {
             byte[] by;
-            System.IO.FileStream fsUnCompressedFile = new FileStream(gzfileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-
-
-            System.IO.Compression.GZipStream UnGZipStream = new GZipStream(fsUnCompressedFile, System.IO.Compression.CompressionMode.Decompress, true);
-
-
-            //注意：指定的长度是gzip文件中定制的原始文件长度，所申请数据流的大小。
-            by = new byte[4];
-
-
-            if (fsUnCompressedFile.Length > 0) //原始大于零的话不是空文件．
+            using (System.IO.FileStream fsUnCompressedFile = new FileStream(gzfileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (System.IO.Compression.GZipStream UnGZipStream = new GZipStream(fsUnCompressedFile, System.IO.Compression.CompressionMode.Decompress, true))
             {
-                fsUnCompressedFile.Position = (int)fsUnCompressedFile.Length - 4;  //Position指原始文件名Stream的当前位置。原始文件长度存于Stream的最后４个4字节构成的长整数值。
-                fsUnCompressedFile.Read(by, 0, 4);// fs_unCompressedFile.Read 读取４个字节构成一个整数，即原始文件的长度，int 4个字节
-                fsUnCompressedFile.Position = 0;
 
-                int iOriginalFileLen = System.BitConverter.ToInt32(by, 0);//获得原始文件长度
-                byte[] original_byte_arr = new byte[iOriginalFileLen + 100];//申请原始大小＋100个字节的空间 扩展100个字节
 
-                int iReadedSum = 0;
-                int iAcumulate = 0;
+                //注意：指定的长度是gzip文件中定制的原始文件长度，所申请数据流的大小。
+                by = new byte[4];
 
-                while (true)
+
+                if (fsUnCompressedFile.Length > 0) //原始大于零的话不是空文件．
                 {
-                    int i_iReadLen = UnGZipStream.Read(original_byte_arr, iAcumulate, 100);// UnGZipStream.Read 一次读取100个
+                    fsUnCompressedFile.Position = (int)fsUnCompressedFile.Length - 4;  //Position指原始文件名Stream的当前位置。原始文件长度存于Stream的最后４个4字节构成的长整数值。
+                    fsUnCompressedFile.Read(by, 0, 4);// fs_unCompressedFile.Read 读取４个字节构成一个整数，即原始文件的长度，int 4个字节
+                    fsUnCompressedFile.Position = 0;
 
-                    if (i_iReadLen == 0)//因为不知道是否读取完了，所以一直读取，返回读取的字节数不为零才代表实际读到数据。
+                    int iOriginalFileLen = System.BitConverter.ToInt32(by, 0);//获得原始文件长度
+                    byte[] original_byte_arr = new byte[iOriginalFileLen + 100];//申请原始大小＋100个字节的空间 扩展100个字节
+
+                    int iReadedSum = 0;
+                    int iAcumulate = 0;
+
+                    while (true)
                     {
-                        break;
+                        int i_iReadLen = UnGZipStream.Read(original_byte_arr, iAcumulate, 100);// UnGZipStream.Read 一次读取100个
+
+                        if (i_iReadLen == 0)//因为不知道是否读取完了，所以一直读取，返回读取的字节数不为零才代表实际读到数据。
+                        {
+                            break;
+                        }
+                        iAcumulate += i_iReadLen;//当前总共读取总数
+                        iReadedSum += i_iReadLen;
                     }
-                    iAcumulate += i_iReadLen;//当前总共读取总数
-                    iReadedSum += i_iReadLen;
+
+                    FileStream fs_write = new FileStream(ungzfileName, FileMode.Create);//设置文件写路径．
+                    fs_write.Write(original_byte_arr, 0, iReadedSum);//写入目标文件。
+                    fs_write.Close();
+
                 }
-
-                FileStream fs_write = new FileStream(ungzfileName, FileMode.Create);//设置文件写路径．
-                fs_write.Write(original_byte_arr, 0, iReadedSum);//写入目标文件。
-                fs_write.Close();
-
+                fsUnCompressedFile.Close();
+                UnGZipStream.Close();
             }
-            fsUnCompressedFile.Close();
-            UnGZipStream.Close();
         }
         #endregion
 
@@ -416,7 +429,7 @@ namespace Comm
         {
             RegistryKey R_local = Registry.LocalMachine;
             RegistryKey R_sub = R_local.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\WinRAR.exe");
-            return !String.IsNullOrEmpty(R_sub.GetValue("").ToString());
+            return R_sub != null && !String.IsNullOrEmpty(Convert.ToString(R_sub.GetValue("")));
         }
 
         /// <summary>

@@ -6,7 +6,8 @@ namespace Comm
     {
         /// <summary>
         /// Runs the command through a hidden cmd.exe and returns without waiting for it to exit.
-        /// strFlag "Y" also sends a "Y" line to answer a confirmation prompt.
+        /// strFlag "Y" also sends a "Y" line to answer a confirmation prompt. Its output is read
+        /// and dropped, so a full pipe never stops it.
         /// </summary>
         public static  void Cmd(string c, string strFlag)
         {
@@ -30,6 +31,7 @@ namespace Comm
 
             //启动进程 
             myProcess.Start();            
+            myProcess.BeginOutputReadLine();
 
             //执行命令 
             myProcess.StandardInput.WriteLine(c);

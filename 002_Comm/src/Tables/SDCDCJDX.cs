@@ -220,7 +220,7 @@ namespace Comm.Tables
         /// <summary>
         /// SQL
         /// </summary>
-        public string SDCDCJDX_SQL { get { return _SDCDCJDX_SQL.ToString();  } set { _SDCDCJDX_SQL = value; } }
+        public string SDCDCJDX_SQL { get { return _SDCDCJDX_SQL;  } set { _SDCDCJDX_SQL = value; } }
 
 		/// <summary>
 		/// 附加条件
