@@ -431,7 +431,7 @@ namespace PeldeZo.NETDB
 
         public IDbDataParameter MakeOutParam(string ParamName, int DbType, out IDbDataParameter param)
         {
-            MakeParam(ParamName, ParameterDirection.Output, DbType, out param);
+            MakeParam(ParamName, ParameterDirection.Output, DbType, 0, null, out param);
             return param;
         }
 
@@ -592,7 +592,7 @@ namespace PeldeZo.NETDB
         }
         private object OracleNullString(object Value)
         {
-            if (_Type == DBTypes.Oracle && Value.GetType() == typeof(string) && Convert.ToString(Value) == "")
+            if (_Type == DBTypes.Oracle && Value != null && Value.GetType() == typeof(string) && Convert.ToString(Value) == "")
             {
                 Value = " ";
             }
@@ -977,8 +977,8 @@ namespace PeldeZo.NETDB
                         objValue = parameter.Value;
                         if (objValue != null && objValue.GetType() == typeof(string))
                         {
+                            //参数值原样传递，不做SQL语句的转换
                             strValue = Convert.ToString(objValue);
-                            strValue = GetSql(strValue);
                             parameter.Value = strValue;
                         }
                         cmd.Parameters.Add(parameter);
@@ -1487,24 +1487,29 @@ namespace PeldeZo.NETDB
 
                 da.Fill(dsReturn);
 
+                //在副本上处理，调用者的DataSet保持不变
+                DataTable dtSource = ds.Tables[0].Copy();
                 //-----------------删除多余数据列----------------
-                for (int i = ds.Tables[0].Columns.Count - 1; i >= 0; i--)
+                for (int i = dtSource.Columns.Count - 1; i >= 0; i--)
                 {
                     if (!al.Contains(i))
                     {
-                        ds.Tables[0].Columns.RemoveAt(i);
+                        dtSource.Columns.RemoveAt(i);
                     }
                 }
 
-                //-------增加操作状态标志列-----------------------
-                DataColumn dc = new DataColumn("F_BZ");
-                dc.DataType = System.Type.GetType("System.String");
-                ds.Tables[0].Columns.Add(dc);
+                //-------增加操作状态标志列（目标表查询含此列时）-----------------------
+                if (dsReturn.Tables[0].Columns.Contains("F_BZ"))
+                {
+                    DataColumn dc = new DataColumn("F_BZ");
+                    dc.DataType = System.Type.GetType("System.String");
+                    dtSource.Columns.Add(dc);
+                }
 
-                for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
+                for (int i = 0; i < dtSource.Rows.Count; i++)
                 {
                     DataRow dr = dsReturn.Tables[0].NewRow();
-                    dr.ItemArray = ds.Tables[0].Rows[i].ItemArray;
+                    dr.ItemArray = dtSource.Rows[i].ItemArray;
                     if (_Type == DBTypes.Oracle)
                     {
                         for (int j = dr.ItemArray.Length - 1; j >= 0; j--)
@@ -1571,7 +1576,7 @@ namespace PeldeZo.NETDB
                 da.Fill(dsReturn);
 
                 string[] strFieldArray;
-                strFieldArray = QueryString.Split(',');
+                strFieldArray = Array.ConvertAll(QueryString.Split(','), f => f.Trim());
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                 {
                     DataRow dr = dsReturn.Tables[0].NewRow();
@@ -1646,7 +1651,7 @@ namespace PeldeZo.NETDB
             RunSql(sql);
 
             //建立临时表索引
-            if (isindex.Length > 0)
+            if (isindex.Trim().Length > 0)
             {
                 sql = " create " + isunion + " index " + tbname + " on " + tbname + " ( " + isindex + " ) ";
                 RunSql(sql);
@@ -1677,7 +1682,7 @@ namespace PeldeZo.NETDB
                     sql = " If object_id('" + tbname.Replace("'", "''") + "') is  not null drop table " + tbname;
                 }
 
-                RunProc(sql);
+                RunSql(sql);
             }
             else
             {
@@ -1701,7 +1706,7 @@ namespace PeldeZo.NETDB
         public static bool IsNumeric(string value)
         {
 
-            return Regex.IsMatch(value, @"^[+-]?\d*[.]?\d*$");
+            return Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
 
         }
 
