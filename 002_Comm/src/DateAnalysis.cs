@@ -236,7 +236,7 @@ namespace Comm
             dt = dt.AddMonths(Number);
             DateTime dtRet;
             // Day 31 means the last day of the month, found as the first of the next month minus
-            // one day. Any other day must exist in that month or the conversion throws.
+            // one day. Any other day past the month's end gives the month's last day.
             if (day == 31)
             {
                 DateTime tempDt = dt.AddMonths(1);
@@ -246,7 +246,7 @@ namespace Comm
             }
             else
             {
-                dtRet = Convert.ToDateTime(dt.ToString("yyyy-MM-dd").Substring(0, 8) + day.ToString("00"));
+                dtRet = Convert.ToDateTime(dt.ToString("yyyy-MM-dd").Substring(0, 8) + Math.Min(day, DateTime.DaysInMonth(dt.Year, dt.Month)).ToString("00"));
             }
             return dtRet;
         }
