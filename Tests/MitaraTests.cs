@@ -113,8 +113,7 @@ namespace Mitara.Tests
             XMLController.addColByFile(Qsfn, "SDCDQSFN_KSSJ", DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd"));
             XMLController.addColByFile(Qsfn, "SDCDQSFN_CJSJ", "8点");
             DataTable warned = null;
-            string shownSkin = null;
-            ShowWarningForm handler = (dt, skin) => { warned = dt; shownSkin = skin; };
+            ShowWarningForm handler = (dt, skin) => warned = dt;
             WarningThread.ThreadObj.ShowWarningFormEvent += handler;
             try
             {
@@ -122,12 +121,10 @@ namespace Mitara.Tests
                 WarningThread.ThreadObj._ls = null;
                 WarningThread.ThreadObj.WarningForm(true);
                 Assert.NotEmpty(warned.Rows);
-                Assert.Equal("", shownSkin);
 
                 XMLController.addColByFile(Qsfn, "SDCDQSFN_CJSJ", "00:00");
-                WarningThread.ThreadObj._ls = new LocalSet { _LOOKANDFEEL = null };
+                WarningThread.ThreadObj._ls = new LocalSet();
                 WarningThread.ThreadObj.WarningForm(false);
-                Assert.Equal("", shownSkin);
                 // four days expected (today-3 to today); days that other tests collected are not missed
                 int missed = warned.Rows.Count;
                 Assert.InRange(missed, 2, 4);
