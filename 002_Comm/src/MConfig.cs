@@ -115,7 +115,6 @@ namespace Comm
                     // DeleteValue throws when the value is absent, so a missing entry also returns
                     // false.
                     runKey.DeleteValue(keyName);
-                    runKey.Close();
                 }
             }
             catch { return false; }

@@ -188,8 +188,6 @@ namespace Comm
                                     break;
                                 }
                             }
-
-                            streamWriter.Close();
                         }
                     }
                 }
@@ -260,7 +258,6 @@ namespace Comm
                 }
                 ZipStream.Finish();
                 ZipStream.Close();
-                StreamToZip.Close();
             }
         }
 
@@ -305,7 +302,6 @@ namespace Comm
                                     break;
                                 }
                             }
-                            streamWriter.Close();
                         }
                     }
                 }
@@ -413,8 +409,6 @@ namespace Comm
                     fs_write.Close();
 
                 }
-                fsUnCompressedFile.Close();
-                UnGZipStream.Close();
             }
         }
         #endregion

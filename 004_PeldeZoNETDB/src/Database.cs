@@ -959,33 +959,11 @@ namespace PeldeZo.NETDB
 
             if (prams != null)
             {
-
-                if (_Type == DBTypes.Oracle)
+                //参数值原样传递，不做SQL语句的转换
+                foreach (IDbDataParameter parameter in prams)
                 {
-                    foreach (IDbDataParameter parameter in prams)
-                    {
-                        cmd.Parameters.Add(parameter);
-                    }
-
+                    cmd.Parameters.Add(parameter);
                 }
-                else
-                {
-                    string strValue = "";
-                    object objValue = new object();
-                    foreach (IDbDataParameter parameter in prams)
-                    {
-                        objValue = parameter.Value;
-                        if (objValue != null && objValue.GetType() == typeof(string))
-                        {
-                            //参数值原样传递，不做SQL语句的转换
-                            strValue = Convert.ToString(objValue);
-                            parameter.Value = strValue;
-                        }
-                        cmd.Parameters.Add(parameter);
-                    }
-
-                }
-
             }
 
             if (_Type == DBTypes.Oracle && resultNum > 0 && (!IsSql))
