@@ -42,7 +42,7 @@ namespace Mitara
             try
             {
                 Control.CheckForIllegalCrossThreadCalls = false;
-                this.Location = Mconfig.LoacalCenter((Form)this);
+                this.Location = Mconfig.LoacalCenter(this);
                 this.lblCurrent.Text = frmMain.VersionInfo;
                 this.lblnew.Text = "";
                 this.lblnew.Visible = false;
@@ -50,7 +50,7 @@ namespace Mitara
             }
             catch (Exception ex)
             {
-                int num = (int)MessageBox.Show("操作异常，详情查看日志！");
+                MessageBox.Show("操作异常，详情查看日志！");
                 TxtLogBuffer.BufferObj.Write("更新页面", ex.ToString());
             }
         }
@@ -61,7 +61,7 @@ namespace Mitara
             {
                 if (this.company == null)
                 {
-                    int num1 = (int)MessageBox.Show("请先选择委托单位！");
+                    MessageBox.Show("请先选择委托单位！");
                 }
                 else
                 {
@@ -71,8 +71,8 @@ namespace Mitara
                     string path = LocalPath.RootPath + "update.xml";
                     XmlDocument xmlDocument = new XmlDocument();
                     xmlDocument.Load(path);
-                    string innerText = xmlDocument.DocumentElement.SelectSingleNode("version").InnerText;
-                    if (PubFunc.CompareVersion(innerText, serverVersion))
+                    string localVersion = xmlDocument.DocumentElement.SelectSingleNode("version").InnerText;
+                    if (PubFunc.CompareVersion(localVersion, serverVersion))
                     {
                         this.lblNewInfor.Visible = true;
                         this.lblnew.Visible = true;
@@ -84,14 +84,14 @@ namespace Mitara
                         this.lblNewInfor.Visible = false;
                         this.lblnew.Visible = false;
                         this.btnUpdate.Enabled = false;
-                        int num2 = (int)MessageBox.Show("没有发现更新的版本！");
+                        MessageBox.Show("没有发现更新的版本！");
                     }
                 }
             }
             catch (Exception ex)
             {
                 TxtLogBuffer.BufferObj.Write("获取最新版本出现异常", ex.ToString());
-                int num = (int)MessageBox.Show("获取最新版本出现异常，详情请查看日志！");
+                MessageBox.Show("获取最新版本出现异常，详情请查看日志！");
             }
         }
 
@@ -109,14 +109,14 @@ namespace Mitara
             }
             catch (Exception ex)
             {
-                int num = (int)MessageBox.Show("操作异常，详情查看日志！");
+                MessageBox.Show("操作异常，详情查看日志！");
                 TxtLogBuffer.BufferObj.Write("更新过程中：", ex.ToString());
             }
         }
 
         private void update()
         {
-            ProgressForm progressForm = (ProgressForm)null;
+            ProgressForm progressForm = null;
             foreach (Form openForm in Application.OpenForms)
             {
                 if (openForm.Name == "ProgressForm")
@@ -159,7 +159,7 @@ namespace Mitara
                     this.mfParent.Invoke(new Action(() =>
                     {
                         progressForm.Close();
-                        int num = (int)MessageBox.Show("更新时出错，详情请查看日志。");
+                        MessageBox.Show("更新时出错，详情请查看日志。");
                     }));
                 }
             }
@@ -223,12 +223,12 @@ namespace Mitara
             this.AutoScaleDimensions = new SizeF(7f, 14f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(426, 236);
-            this.Controls.Add((Control)this.btnUpdate);
-            this.Controls.Add((Control)this.lblnew);
-            this.Controls.Add((Control)this.lblNewInfor);
-            this.Controls.Add((Control)this.lblCurrent);
-            this.Controls.Add((Control)this.btnCheckVersion);
-            this.Controls.Add((Control)this.labelControl1);
+            this.Controls.Add(this.btnUpdate);
+            this.Controls.Add(this.lblnew);
+            this.Controls.Add(this.lblNewInfor);
+            this.Controls.Add(this.lblCurrent);
+            this.Controls.Add(this.btnCheckVersion);
+            this.Controls.Add(this.labelControl1);
             this.Icon = (Icon)resources.GetObject("$this.Icon");
             this.Name = "frmUpdate";
             this.Text = "系统版本更新";
