@@ -1,4 +1,8 @@
 using System;
+using System.Data;
+using System.Data.OleDb;
+using System.Data.OracleClient;
+using MySql.Data.MySqlClient;
 
 namespace PeldeZo.NETDB
 {
@@ -32,16 +36,16 @@ namespace PeldeZo.NETDB
                     case DBTypes.Sybase:
                         // SQL Server and Sybase always share one code per property, so changing
                         // one changes both.
-                        return 7;
+                        return (int)SqlDbType.Image;
 
                     case DBTypes.Oracle:
+                        return (int)OracleType.Blob;
+
                     case DBTypes.MySql:
-                        // Oracle and MySql share the image code here, but no other property keeps
-                        // that pairing.
-                        return 2;
+                        return (int)MySqlDbType.Int16;
 
                     case DBTypes.OleDB:
-                        return 128;
+                        return (int)OleDbType.Binary;
 
                     default:
                         return -1;
@@ -56,16 +60,16 @@ namespace PeldeZo.NETDB
                 {
                     case DBTypes.SQLServer:
                     case DBTypes.Sybase:
-                        return 8;
+                        return (int)SqlDbType.Int;
 
                     case DBTypes.Oracle:
-                        return 13;
+                        return (int)OracleType.Number;
 
                     case DBTypes.OleDB:
-                        return 3;
+                        return (int)OleDbType.Integer;
 
                     case DBTypes.MySql:
-                        return 16;
+                        return (int)MySqlDbType.Bit;
 
                     default:
                         return -1;
@@ -80,18 +84,18 @@ namespace PeldeZo.NETDB
                 {
                     case DBTypes.SQLServer:
                     case DBTypes.Sybase:
-                        return 3;
+                        return (int)SqlDbType.Char;
 
                     case DBTypes.Oracle:
-                        return 3;
+                        return (int)OracleType.Char;
 
                     case DBTypes.OleDB:
-                        return 129;
+                        return (int)OleDbType.Char;
 
                     case DBTypes.MySql:
-                        // MySql returns 253 for both Char and VarChar, so the two types cannot be
+                        // MySql returns VarChar for both Char and VarChar, so the two types cannot be
                         // told apart by code on that engine.
-                        return 253;
+                        return (int)MySqlDbType.VarChar;
 
                     default:
                         return -1;
@@ -106,16 +110,16 @@ namespace PeldeZo.NETDB
                 {
                     case DBTypes.SQLServer:
                     case DBTypes.Sybase:
-                        return 22;
+                        return (int)SqlDbType.VarChar;
 
                     case DBTypes.Oracle:
-                        return 22;
+                        return (int)OracleType.VarChar;
 
                     case DBTypes.OleDB:
-                        return 200;
+                        return (int)OleDbType.VarChar;
 
                     case DBTypes.MySql:
-                        return 253;
+                        return (int)MySqlDbType.VarChar;
 
                     default:
                         return -1;
@@ -130,18 +134,17 @@ namespace PeldeZo.NETDB
                 {
                     case DBTypes.SQLServer:
                     case DBTypes.Sybase:
-                        return 5;
+                        return (int)SqlDbType.Decimal;
 
                     case DBTypes.Oracle:
-                        return 29;
+                        return (int)OracleType.Float;
 
                     case DBTypes.OleDB:
-                        return 14;
+                        return (int)OleDbType.Decimal;
 
                     case DBTypes.MySql:
-                        // On MySql, Float and Double both yield 5, and on OleDB, Double also
-                        // yields 5; the codes only mean something together with the engine.
-                        return 5;
+                        // On MySql, Float and Double both yield Double.
+                        return (int)MySqlDbType.Double;
 
                     default:
                         return -1;
@@ -156,16 +159,16 @@ namespace PeldeZo.NETDB
                 {
                     case DBTypes.SQLServer:
                     case DBTypes.Sybase:
-                        return 6;
+                        return (int)SqlDbType.Float;
 
                     case DBTypes.Oracle:
-                        return 30;
+                        return (int)OracleType.Double;
 
                     case DBTypes.OleDB:
-                        return 5;
+                        return (int)OleDbType.Double;
 
                     case DBTypes.MySql:
-                        return 5;
+                        return (int)MySqlDbType.Double;
 
                     default:
                         return -1;
