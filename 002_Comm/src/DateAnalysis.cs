@@ -63,8 +63,8 @@ namespace Comm
         {
             string ret = "";
             string newdateStr;
-            string b = "<DATE>";
-            string e = "</DATE>";
+            string beginTag = "<DATE>";
+            string endTag = "</DATE>";
             int i;
             string[] dateArr;
             DateTime dt = DateTime.Today;
@@ -77,18 +77,18 @@ namespace Comm
                 // tag and re-wrapped, so it goes through the same loop.
                 if(l.Length ==4)
                 {
-                    newdateStr = b + newdateStr.Replace("<DATE>", "").Replace("</DATE>", "") + e;
+                    newdateStr = beginTag + newdateStr.Replace(beginTag, "").Replace(endTag, "") + endTag;
                     dateStr = newdateStr;                 
                 }
-                while (newdateStr.IndexOf(b) >= 0 && newdateStr.IndexOf(e) >= 0)
+                while (newdateStr.IndexOf(beginTag) >= 0 && newdateStr.IndexOf(endTag) >= 0)
                 {
 
                     // Tags are searched in the upper-cased copy. Text is cut from dateStr at the
-                    // same offsets, and 6 is the length of "<DATE>".
-                    int beginStr = newdateStr.IndexOf(b) + 6;
-                    int endStr = newdateStr.IndexOf(e);
+                    // same offsets.
+                    int beginIndex = newdateStr.IndexOf(beginTag) + beginTag.Length;
+                    int endIndex = newdateStr.IndexOf(endTag);
 
-                    ret = dateStr.Substring(beginStr, endStr - beginStr);
+                    ret = dateStr.Substring(beginIndex, endIndex - beginIndex);
                     dateArr = ret.Split(',');
 
                     // A body with fewer than four parts throws here and ends in the catch.
@@ -194,11 +194,10 @@ namespace Comm
                                 ret = dt.ToString("yyyyMM") + DateTime.DaysInMonth(dt.Year, dt.Month).ToString();
                             break;
                     }
-                    // This replaces the first full tag, whose length is the body plus 6 plus 7 for
-                    // "</DATE>". The rest of the string is reattached unchanged so later tags stay
-                    // in place.
-                    newdateStr = newdateStr.Substring(0, endStr + 7).Replace(newdateStr.Substring(beginStr - 6, endStr - beginStr + 13), ret) + newdateStr.Substring(endStr + 7);
-                    dateStr = dateStr.Substring(0, endStr + 7).Replace(dateStr.Substring(beginStr - 6, endStr - beginStr + 13), ret) + dateStr.Substring(endStr + 7);
+                    // This replaces the first full tag, the body with both tags. The rest of the
+                    // string is reattached unchanged so later tags stay in place.
+                    newdateStr = newdateStr.Substring(0, endIndex + endTag.Length).Replace(newdateStr.Substring(beginIndex - beginTag.Length, endIndex - beginIndex + beginTag.Length + endTag.Length), ret) + newdateStr.Substring(endIndex + endTag.Length);
+                    dateStr = dateStr.Substring(0, endIndex + endTag.Length).Replace(dateStr.Substring(beginIndex - beginTag.Length, endIndex - beginIndex + beginTag.Length + endTag.Length), ret) + dateStr.Substring(endIndex + endTag.Length);
                 }
             }
             catch (Exception)
