@@ -93,14 +93,14 @@ namespace Mitara
             TheadBackRun.ThreadObj.SetBackupDay(_ls._HISTORYDATAKEEP);
             if (_ls._ISREFRESH == "true")
             {
-                if (ThreadUpdate.BufferObj == null)
-                    ThreadUpdate.BufferObj = new ThreadUpdate(VersionInfo);
-                ThreadUpdate.BufferObj.SetUpdateHour(_ls._REFRESHTIME);
-                ThreadUpdate.BufferObj.CurCompany = _company;
-                ThreadUpdate.BufferObj.Start();
+                if (ThreadUpdate.ThreadObj == null)
+                    ThreadUpdate.ThreadObj = new ThreadUpdate(VersionInfo);
+                ThreadUpdate.ThreadObj.SetUpdateHour(_ls._REFRESHTIME);
+                ThreadUpdate.ThreadObj.CurCompany = _company;
+                ThreadUpdate.ThreadObj.Start();
             }
-            else if (ThreadUpdate.BufferObj != null)
-                ThreadUpdate.BufferObj.Stop();
+            else if (ThreadUpdate.ThreadObj != null)
+                ThreadUpdate.ThreadObj.Stop();
 
             if (_ls._ISAUTOCOLLECT == "true")
             {
@@ -210,7 +210,7 @@ namespace Mitara
                 return;
             _stopped = true;
             if (_collectJudge != null) _collectJudge.Stop();
-            if (ThreadUpdate.BufferObj != null) ThreadUpdate.BufferObj.Stop();
+            if (ThreadUpdate.ThreadObj != null) ThreadUpdate.ThreadObj.Stop();
             WarningThread.ThreadObj.Stop();
             TheadBackRun.ThreadObj.Stop();
             CollectionDownAndUploadInfo.ThreadObj.Stop();

@@ -17,7 +17,7 @@ namespace Mitara.Collect
         /// <summary>
         /// 定义自动检查升级线程
         /// </summary>
-        public static ThreadUpdate BufferObj;
+        public static ThreadUpdate ThreadObj;
 
         /// <summary>
         /// Guards _company, which the setter may replace while the worker thread reads it.
