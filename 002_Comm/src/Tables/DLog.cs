@@ -287,7 +287,7 @@ namespace Comm.Tables
             set 
             { 
                 _WarningFlag = value;
-                _WarningMC = _WarningMC;
+                _WarningMC = WarningMC;
             }
         }
         private string _WarningMC;
