@@ -58,23 +58,23 @@ namespace Comm.Tables
                 //获取单位的发布采集时间信息
                 GetSDCDDWXXInfo(localGuid);
 
-                DataRow dtBDNM = XMLController.getDatafromXML(strFile, "BDNM", localGuid);
-                if (dtBDNM != null)
+                DataRow drBDNM = XMLController.getDatafromXML(strFile, "BDNM", localGuid);
+                if (drBDNM != null)
                 {
-                    this.DWBH = dtBDNM["DWBH"].ToString();
-                    this.PZID = dtBDNM["PZID"].ToString();
-                    this.PZMC = dtBDNM["PZMC"].ToString();
-                    this.CompanyGuid = dtBDNM["GUID"].ToString();
-                    this.CompanyURL = dtBDNM["URL"].ToString();
+                    this.DWBH = drBDNM["DWBH"].ToString();
+                    this.PZID = drBDNM["PZID"].ToString();
+                    this.PZMC = drBDNM["PZMC"].ToString();
+                    this.CompanyGuid = drBDNM["GUID"].ToString();
+                    this.CompanyURL = drBDNM["URL"].ToString();
                     this.DataDealProxy.Url = PubFunc.DealUrl(this.CompanyURL);
                     this.DataDealProxy.Timeout = 15000000;
-                    this.DBID = dtBDNM["DBID"].ToString();
+                    this.DBID = drBDNM["DBID"].ToString();
 
                     #region 本地GUID
                     // Indexing a missing column throws, so each catch below adds the column with a
                     // default to the Config file, upgrading older files in place.
                     try
-                    { this.CompanyLocalGuid = dtBDNM["BDNM"].ToString(); }
+                    { this.CompanyLocalGuid = drBDNM["BDNM"].ToString(); }
                     catch
                     {
                         // The fresh Guid is written into the file's BDNM column, so this Company's
@@ -86,7 +86,7 @@ namespace Comm.Tables
 
                     #region 是否使用
                     try
-                    { this.ISUSE = dtBDNM["ISUSE"].ToString(); }
+                    { this.ISUSE = drBDNM["ISUSE"].ToString(); }
                     catch
                     {
                         this.ISUSE = "yes";
@@ -96,7 +96,7 @@ namespace Comm.Tables
 
                     #region 采集样式
                     try
-                    { this.CollectStyle = dtBDNM["COLLECTSTYLE"].ToString(); }
+                    { this.CollectStyle = drBDNM["COLLECTSTYLE"].ToString(); }
                     catch
                     {
                         this.CollectStyle = "0";
@@ -106,7 +106,7 @@ namespace Comm.Tables
 
                     #region 委托管理机构名称
                     try
-                    { this.WTGSMC = dtBDNM["WTGSMC"].ToString(); }
+                    { this.WTGSMC = drBDNM["WTGSMC"].ToString(); }
                     catch
                     {
                         // This calls the web service from inside the constructor; if it fails, the
@@ -122,7 +122,7 @@ namespace Comm.Tables
                     // login sends an empty password.
                     try
                     {
-                        this.DLMM = LocalAES.AESDecrypt(dtBDNM["DLMM"].ToString());
+                        this.DLMM = LocalAES.AESDecrypt(drBDNM["DLMM"].ToString());
                     }
                     catch
                     {
@@ -334,7 +334,7 @@ namespace Comm.Tables
             Dictionary<string, string> localWtJXS = XMLController.GetDict(LocalPath.GetPath("Setting",this.CompanyLocalGuid, "SDCDDWWTGS"), "SDCDDWWTGS_WTID", "SDCDDWWTGS_MC");
             // Source names always come from the shared file under an empty organisation folder.
             Dictionary<string, string> localJXS = XMLController.GetDict(LocalPath.GetPath("Setting", "", "SDCDJXS"), "SDCDJXS_ID", "SDCDJXS_MC");//作为监测采集服务器，所有的发布机构都与分布机构在一起 ""给的固定值，代表当前机构+""
-            Dictionary<string, string> dt = new Dictionary<string, string>();
+            Dictionary<string, string> addedKeys = new Dictionary<string, string>();
             DataTable dtResult = dtSource.Clone();
             foreach (DataRow dr in dtSource.Rows)
             {
@@ -352,9 +352,9 @@ namespace Comm.Tables
                 // Composite key for de-duplication; for example, WTID "A" with JXID "B" becomes "A
                 // -- B", and only the first row with that key is kept.
                 string str = dr["SDCDQSFN_WTID"].ToString() + " -- " + dr["SDCDQSFN_JXID"].ToString();
-                if (!dt.ContainsKey(str))
+                if (!addedKeys.ContainsKey(str))
                 {
-                    dt.Add(str, "");
+                    addedKeys.Add(str, "");
                     DataRow drAdd = dtResult.NewRow();
                     for (int i = 0; i < dtResult.Columns.Count; i++)
                     {
@@ -503,7 +503,7 @@ namespace Comm.Tables
         /// <returns></returns>
         public static List<Company> getCompanyList(bool needgetscheme)
         {
-            List<Company> formats = new List<Company>();
+            List<Company> companies = new List<Company>();
             DataSet companyList = XMLController.XmlToDataTableByFile(LocalPath.GetPath("Setting", "", "Config"));
             if (companyList != null && companyList.Tables.Count > 0 && companyList.Tables[0].Rows.Count > 0)
             {
@@ -520,11 +520,11 @@ namespace Comm.Tables
                         // WTGSMC.
                         Company c = new Company(strBDNM);
                         if (needgetscheme) c.getCollectScheme(true);
-                        formats.Add(c);
+                        companies.Add(c);
                     }
                 }
             }
-            return formats;
+            return companies;
         }
 
         public override string ToString()
