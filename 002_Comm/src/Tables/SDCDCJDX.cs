@@ -20,7 +20,7 @@ namespace Comm.Tables
         private string _MC;
         private string _LYBM;
         private string _BFBM;
-        private string _MBBM;
+        private string _MBDX;
         private string _FLAG1;
         private string _FLAG2;
         private string _BZ;
@@ -72,7 +72,6 @@ namespace Comm.Tables
                 this.SDCDCJDX_MC = parObjectTalbe["SDCDCJDX_MC"].ToString().Trim();
                 this.SDCDCJDX_LYBM = parObjectTalbe["SDCDCJDX_LYBM"].ToString().Trim();
                 this.SDCDCJDX_BFBM = parObjectTalbe["SDCDCJDX_BFBM"].ToString().Trim(); 
-                // The SDCDCJDX_MBDX column lands in _MBBM through the SDCDCJDX_MBDX property.
                 this.SDCDCJDX_MBDX = parObjectTalbe["SDCDCJDX_MBDX"].ToString().Trim(); 
                 this.SDCDCJDX_BZ = parObjectTalbe["SDCDCJDX_BZ"].ToString().Trim(); 
                 this.SDCDCJDX_LYTJ = parObjectTalbe["SDCDCJDX_LYTJ"].ToString().Trim(); 
@@ -164,7 +163,7 @@ namespace Comm.Tables
         /// <summary>
         /// 对应表名
         /// </summary>
-        public string SDCDCJDX_MBDX { get { return _MBBM; } set { _MBBM = value; } }
+        public string SDCDCJDX_MBDX { get { return _MBDX; } set { _MBDX = value; } }
         /// <summary>
         /// FLAG1
         /// </summary>
