@@ -28,22 +28,22 @@ namespace Comm
                     lngDateDiffValue = (long)TS.TotalHours;
                     break;
                 case DateInterval.Day:
-                    // Casting to long drops the fraction, so 1.9 days gives 1.
-                    lngDateDiffValue = (long)TS.Days;
+                    // TS.Days counts whole days, so 1.9 days gives 1.
+                    lngDateDiffValue = TS.Days;
                     break;
                 case DateInterval.Week:
-                    lngDateDiffValue = (long)(TS.Days / 7);
+                    lngDateDiffValue = TS.Days / 7;
                     break;
                 case DateInterval.Month:
                     // Months, quarters and years use fixed lengths of 30, 90 and 365 days. For
                     // example, 59 days gives 1 month and 0 quarters.
-                    lngDateDiffValue = (long)(TS.Days / 30);
+                    lngDateDiffValue = TS.Days / 30;
                     break;
                 case DateInterval.Quarter:
-                    lngDateDiffValue = (long)((TS.Days / 30) / 3);
+                    lngDateDiffValue = (TS.Days / 30) / 3;
                     break;
                 case DateInterval.Year:
-                    lngDateDiffValue = (long)(TS.Days / 365);
+                    lngDateDiffValue = TS.Days / 365;
                     break;
             }
 
